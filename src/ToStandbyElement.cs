@@ -1,0 +1,65 @@
+using System;
+
+namespace WhatsMyBoot
+{
+    public struct _ToStandbyElement
+    {
+        public UInt64 StandbyTsVersion;
+        public UInt64 StandbyAppCount;
+        public UInt64 StandbyServicesCount;
+        public UInt64 StandbyDevicesCount;
+        public DateTime StandbyStartTime;
+        public DateTime StandbyEndTime;
+        public UInt64 StandbySuspendTotal;
+        public UInt64 StandbySuspendTotalChange;
+        public UInt64 StandbySuspendQueryApps;
+        public UInt64 StandbySuspendQueryAppsChange;
+        public UInt64 StandbySuspendQueryServices;
+        public UInt64 StandbySuspendQueryServicesChange;
+        public UInt64 StandbySuspendApps;
+        public UInt64 StandbySuspendAppsChange;
+        public UInt64 StandbySuspendServices;
+        public UInt64 StandbySuspendServicesChange;
+        public UInt64 StandbySuspendShowUI;
+        public UInt64 StandbySuspendShowUIChange;
+        public UInt64 StandbySuspendSuperfetchPageIn;
+        public UInt64 StandbySuspendSuperfetchPageInChange;
+        public UInt64 StandbySuspendWinlogon;
+        public UInt64 StandbySuspendWinlogonChange;
+        public UInt64 StandbySuspendLockPageableSections;
+        public UInt64 StandbySuspendLockPageableSectionsChange;
+        public UInt64 StandbySuspendPreSleepCallbacks;
+        public UInt64 StandbySuspendPreSleepCallbacksChange;
+        public UInt64 StandbySuspendSwapInWorkerThreads;
+        public UInt64 StandbySuspendSwapInWorkerThreadsChange;
+        public UInt64 StandbySuspendQueryDevices;
+        public UInt64 StandbySuspendQueryDevicesChange;
+        public UInt64 StandbySuspendFlushVolumes;
+        public UInt64 StandbySuspendFlushVolumesChange;
+        public UInt64 StandbySuspendSuspendDevices;
+        public UInt64 StandbySuspendSuspendDevicesChange;
+        public UInt64 StandbySuspendHibernateWrite;
+        public UInt64 StandbySuspendHibernateChange;
+
+        public DateTime ResumeStartTime;
+        public DateTime ResumeEndTime;
+        public UInt64 StandbyResumeTotal;
+        public UInt64 StandbyResumeHibernateRead;
+        public UInt64 StandbyResumeHibernateReadChange;
+        public UInt64 StandbyResumeS3BiosInitTime;
+        public UInt64 StandbyResumeS3BiosInitTimeChange;
+        public UInt64 StandbyResumeResumeDevices;
+        public UInt64 StandbyResumeResumeDevicesChange;
+        public UInt64 StandbyRootCauseDegredationGradual;
+        public UInt64 StandbyRootCauseImprovementGradual;
+        public UInt64 StandbyRootCauseDegredationStep;
+        public UInt64 StandbyRootCauseImprovementStep;
+        public bool StandbyIsDegredation;
+        public bool StandbyIsTroubleshooterLaunched;
+        public bool StandbyIsRootCauseIdentified;
+
+        public Int64 Level;
+        public Int64 CorreleationDown;
+        public Int64 CorreleationUp;
+    }
+}
