@@ -271,31 +271,31 @@ namespace WhatsMyBoot
                                     break;
                                 }
 
-                            case "BootRootCauseStepDegredationBits":
+                            case "BootRootCauseStepDegradationBits":
                                 {
                                     element.BootRootCauseStepDegredationBits = Convert.ToUInt32(n.InnerText);
                                     break;
                                 }
 
-                            case "BootRootCauseGradualDegredationBits":
+                            case "BootRootCauseGradualDegradationBits":
                                 {
                                     element.BootRootCauseGradualDegredationBits = Convert.ToUInt32(n.InnerText);
                                     break;
                                 }
 
-                            case "BoodIsDegredation":
+                            case "BootIsDegradation":
                                 {
                                     element.BoodIsDegredation = Convert.ToBoolean(n.InnerText);
                                     break;
                                 }
 
-                            case "BootIsStepDegredation":
+                            case "BootIsStepDegradation":
                                 {
                                     element.BootIsStepDegredation = Convert.ToBoolean(n.InnerText);
                                     break;
                                 }
 
-                            case "BootIsGradualDegredation":
+                            case "BootIsGradualDegradation":
                                 {
                                     element.BootIsGradualDegredation = Convert.ToBoolean(n.InnerText);
                                     break;
@@ -307,7 +307,7 @@ namespace WhatsMyBoot
                                     break;
                                 }
 
-                            case "BootDegredationDelta":
+                            case "BootDegradationDelta":
                                 {
                                     element.BootDegredationDelta = Convert.ToUInt32(n.InnerText);
                                     break;

@@ -109,91 +109,91 @@ namespace WhatsMyBoot
                         element.StandbySuspendTotal = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendTotalChange":
-                        element.StandbySuspendTotalChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendTotalChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryApps":
                         element.StandbySuspendQueryApps = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryAppsChange":
-                        element.StandbySuspendQueryAppsChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendQueryAppsChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryServices":
                         element.StandbySuspendQueryServices = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryServicesChange":
-                        element.StandbySuspendQueryServicesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendQueryServicesChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendApps":
                         element.StandbySuspendApps = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendAppsChange":
-                        element.StandbySuspendAppsChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendAppsChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendServices":
                         element.StandbySuspendServices = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendServicesChange":
-                        element.StandbySuspendServicesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendServicesChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendShowUI":
                         element.StandbySuspendShowUI = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendShowUIChange":
-                        element.StandbySuspendShowUIChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendShowUIChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendSuperfetchPageIn":
                         element.StandbySuspendSuperfetchPageIn = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendSuperfetchPageInChange":
-                        element.StandbySuspendSuperfetchPageInChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendSuperfetchPageInChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendWinlogon":
                         element.StandbySuspendWinlogon = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendWinlogonChange":
-                        element.StandbySuspendWinlogonChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendWinlogonChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendLockPageableSections":
                         element.StandbySuspendLockPageableSections = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendLockPageableSectionsChange":
-                        element.StandbySuspendLockPageableSectionsChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendLockPageableSectionsChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendPreSleepCallbacks":
                         element.StandbySuspendPreSleepCallbacks = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendPreSleepCallbacksChange":
-                        element.StandbySuspendPreSleepCallbacksChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendPreSleepCallbacksChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendSwapInWorkerThreads":
                         element.StandbySuspendSwapInWorkerThreads = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendSwapInWorkerThreadsChange":
-                        element.StandbySuspendSwapInWorkerThreadsChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendSwapInWorkerThreadsChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryDevices":
                         element.StandbySuspendQueryDevices = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendQueryDevicesChange":
-                        element.StandbySuspendQueryDevicesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendQueryDevicesChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendFlushVolumes":
                         element.StandbySuspendFlushVolumes = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendFlushVolumesChange":
-                        element.StandbySuspendFlushVolumesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendFlushVolumesChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendSuspendDevices":
                         element.StandbySuspendSuspendDevices = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbySuspendSuspendDevicesChange":
-                        element.StandbySuspendSuspendDevicesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbySuspendSuspendDevicesChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbySuspendHibernateWrite":
                         element.StandbySuspendHibernateWrite = Convert.ToUInt32(n.InnerText);
                         break;
-                    case "StandbySuspendHibernateChange":
-                        element.StandbySuspendHibernateChange = Convert.ToUInt32(n.InnerText);
+                    case "StandbySuspendHibernateWriteChange":
+                        element.StandbySuspendHibernateChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "ResumeStartTime":
                         try
@@ -216,33 +216,33 @@ namespace WhatsMyBoot
                         element.StandbyResumeHibernateRead = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbyResumeHibernateReadChange":
-                        element.StandbyResumeHibernateReadChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbyResumeHibernateReadChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbyResumeS3BiosInitTime":
                         element.StandbyResumeS3BiosInitTime = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbyResumeS3BiosInitTimeChange":
-                        element.StandbyResumeS3BiosInitTimeChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbyResumeS3BiosInitTimeChange = Convert.ToInt32(n.InnerText);
                         break;
                     case "StandbyResumeResumeDevices":
                         element.StandbyResumeResumeDevices = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbyResumeResumeDevicesChange":
-                        element.StandbyResumeResumeDevicesChange = Convert.ToUInt32(n.InnerText);
+                        element.StandbyResumeResumeDevicesChange = Convert.ToInt32(n.InnerText);
                         break;
-                    case "StandbyRootCauseDegredationGradual":
+                    case "StandbyRootCauseDegradationGradual":
                         element.StandbyRootCauseDegredationGradual = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbyRootCauseImprovementGradual":
                         element.StandbyRootCauseImprovementGradual = Convert.ToUInt32(n.InnerText);
                         break;
-                    case "StandbyRootCauseDegredationStep":
+                    case "StandbyRootCauseDegradationStep":
                         element.StandbyRootCauseDegredationStep = Convert.ToUInt32(n.InnerText);
                         break;
                     case "StandbyRootCauseImprovementStep":
                         element.StandbyRootCauseImprovementStep = Convert.ToUInt32(n.InnerText);
                         break;
-                    case "StandbyIsDegredation":
+                    case "StandbyIsDegradation":
                         element.StandbyIsDegredation = Convert.ToBoolean(n.InnerText);
                         break;
                     case "StandbyIsTroubleshooterLaunched":

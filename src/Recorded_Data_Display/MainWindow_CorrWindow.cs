@@ -145,6 +145,37 @@ namespace WhatsMyBoot
                         }
                     }
                 }
+
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader2.ReadEvent(); ev != null; ev = eventLogReader2.ReadEvent())
+                {
+                    System.DateTime dt = ev.TimeCreated ?? System.DateTime.Now;
+                    DFElement DFe = null;
+                    foreach (DFElement DFstart in c_list_elDF)
+                    {
+                        if (DFstart.element.StartTime <= dt)
+                            DFe = DFstart;
+                    }
+                    if (DFe == null)
+                        continue;
+
+                    System.Xml.XmlDocument ed = new System.Xml.XmlDocument();
+                    ed.LoadXml(ev.ToXml());
+                    System.Xml.XmlElement root = ed.DocumentElement;
+
+                    if (root != null)
+                    {
+                        foreach (System.Xml.XmlNode node in root.ChildNodes)
+                        {
+                            if (node.Name.Equals("EventData"))
+                            {
+                                foreach (System.Xml.XmlNode inode in node.ChildNodes)
+                                {
+                                    DFe.AddEndNode(inode, dt);
+                                }
+                            }
+                        }
+                    }
+                }
             }
             catch (Exception ex)
             {

@@ -61,6 +61,29 @@ namespace WhatsMyBoot.Tests
         }
 
         [Fact]
+        public void BootParsesDegradationFromWindowsNames()
+        {
+            ToBootElement toBoot = new ToBootElement();
+            foreach (XmlNode inode in EventData(
+                "BootRootCauseStepDegradationBits", "4",
+                "BootRootCauseGradualDegradationBits", "8",
+                "BootIsDegradation", "true",
+                "BootIsStepDegradation", "true",
+                "BootIsGradualDegradation", "true",
+                "BootDegradationDelta", "3100"))
+            {
+                toBoot.AddNode(inode, 3);
+            }
+
+            Assert.Equal(4UL, toBoot.element.BootRootCauseStepDegredationBits);
+            Assert.Equal(8UL, toBoot.element.BootRootCauseGradualDegredationBits);
+            Assert.True(toBoot.element.BoodIsDegredation);
+            Assert.True(toBoot.element.BootIsStepDegredation);
+            Assert.True(toBoot.element.BootIsGradualDegredation);
+            Assert.Equal(3100UL, toBoot.element.BootDegredationDelta);
+        }
+
+        [Fact]
         public void BootStartTimeThatIsNotADateKeepsDefaultAndLaterValuesParse()
         {
             ToBootElement toBoot = new ToBootElement();
@@ -82,7 +105,7 @@ namespace WhatsMyBoot.Tests
         #region Shutdown, event 200 and Standby/Resume, event 300
 
         [Fact]
-        public void ShutdownParsesTimes()
+        public void ShutdownParsesTimesDegradationAndNegativeChange()
         {
             ToShutdownElement toST = new ToShutdownElement();
             foreach (XmlNode inode in EventData(
@@ -91,7 +114,10 @@ namespace WhatsMyBoot.Tests
                 "ShutdownEndTime", "2026-12-01T22:00:12.0000000Z",
                 "ShutdownTime", "12000",
                 "ShutdownServicesTime", "3000",
-                "ShutdownKernelTime", "900"))
+                "ShutdownKernelTime", "900",
+                "ShutdownRootCauseStepDegradationBits", "2",
+                "ShutdownIsDegradation", "true",
+                "ShutdownTimeChange", "-150"))
             {
                 toST.AddNode(inode, 3);
             }
@@ -101,11 +127,14 @@ namespace WhatsMyBoot.Tests
             Assert.Equal(12000UL, toST.element.ShutdownTime);
             Assert.Equal(3000UL, toST.element.ShutdownServicesTime);
             Assert.Equal(900UL, toST.element.ShutdownKernelTime);
+            Assert.Equal(2UL, toST.element.ShutdownRootCauseStepDegredationBits);
+            Assert.True(toST.element.ShutdownIsDegredation);
+            Assert.Equal(-150, toST.element.ShutdowntimeChange);
             Assert.Equal(3, toST.element.Level);
         }
 
         [Fact]
-        public void StandbyParsesTotalsCountsAndTimes()
+        public void StandbyWithNegativeChangesKeepsTotalsCountsAndTimes()
         {
             ToStandbyResumeElement toST = new ToStandbyResumeElement();
             foreach (XmlNode inode in EventData(
@@ -116,10 +145,15 @@ namespace WhatsMyBoot.Tests
                 "StandbyStartTime", "2026-12-01T12:00:00.0000000Z",
                 "StandbyEndTime", "2026-12-01T12:00:04.0000000Z",
                 "StandbySuspendTotal", "4000",
+                "StandbySuspendTotalChange", "-150",
                 "StandbySuspendHibernateWrite", "1200",
+                "StandbySuspendHibernateWriteChange", "-20",
                 "ResumeStartTime", "2026-12-01T13:00:00.0000000Z",
                 "ResumeEndTime", "2026-12-01T13:00:03.0000000Z",
-                "StandbyResumeTotal", "3000"))
+                "StandbyResumeTotal", "3000",
+                "StandbyResumeResumeDevicesChange", "-75",
+                "StandbyRootCauseDegradationStep", "16",
+                "StandbyIsDegradation", "true"))
             {
                 toST.AddNode(inode, 4);
             }
@@ -134,11 +168,16 @@ namespace WhatsMyBoot.Tests
             Assert.Equal(4000UL, toST.element.StandbySuspendTotal);
             Assert.Equal(1200UL, toST.element.StandbySuspendHibernateWrite);
             Assert.Equal(3000UL, toST.element.StandbyResumeTotal);
+            Assert.Equal(-150, toST.element.StandbySuspendTotalChange);
+            Assert.Equal(-20, toST.element.StandbySuspendHibernateChange);
+            Assert.Equal(-75, toST.element.StandbyResumeResumeDevicesChange);
+            Assert.Equal(16UL, toST.element.StandbyRootCauseDegredationStep);
+            Assert.True(toST.element.StandbyIsDegredation);
         }
 
         #endregion
 
-        #region ReadyBoot, event 1015 and Defrag, TaskScheduler event 200
+        #region ReadyBoot, event 1015 and Defrag, TaskScheduler events 200/201
 
         [Fact]
         public void ReadyBootParsesCounters()
@@ -176,6 +215,18 @@ namespace WhatsMyBoot.Tests
 
             Assert.True(DFe.AddStartNode(EventData("TaskName", ScheduledDefrag)[0], Utc(3, 0, 0)));
             Assert.Equal(Utc(3, 0, 0), DFe.element.StartTime);
+        }
+
+        [Fact]
+        public void DefragEndSetsEndTimeForScheduledDefragOnly()
+        {
+            DFElement DFe = new DFElement();
+
+            DFe.AddEndNode(EventData("TaskName", @"\Microsoft\Windows\Other\Task")[0], Utc(3, 5, 0));
+            Assert.Equal(DateTime.MinValue, DFe.element.EndTime);
+
+            DFe.AddEndNode(EventData("TaskName", ScheduledDefrag)[0], Utc(3, 10, 0));
+            Assert.Equal(Utc(3, 10, 0), DFe.element.EndTime);
         }
 
         #endregion

@@ -106,24 +106,24 @@ namespace WhatsMyBoot
                         element.ShutdownRootCauseGradualImprovementBits = Convert.ToUInt32(n.InnerText);
                         return;
                     }
-                    if (sName == "ShutdownRootCauseStepDegredationBits")
+                    if (sName == "ShutdownRootCauseStepDegradationBits")
                     {
                         element.ShutdownRootCauseStepDegredationBits = Convert.ToUInt32(n.InnerText);
                         return;
                     }
-                    if (sName == "ShutdownRootCauseGradualDegredationBits")
+                    if (sName == "ShutdownRootCauseGradualDegradationBits")
                     {
                         element.ShutdownRootCauseGradualDegredationBits = Convert.ToUInt32(n.InnerText);
                         return;
                     }
-                    if (sName == "ShutdownIsDegredation")
+                    if (sName == "ShutdownIsDegradation")
                     {
                         element.ShutdownIsDegredation = Convert.ToBoolean(n.InnerText);
                         return;
                     }
-                    if (sName == "ShutdowntimeChange")
+                    if (sName == "ShutdownTimeChange")
                     {
-                        element.ShutdowntimeChange = Convert.ToUInt32(n.InnerText);
+                        element.ShutdowntimeChange = Convert.ToInt32(n.InnerText);
                         return;
                     }
                 }

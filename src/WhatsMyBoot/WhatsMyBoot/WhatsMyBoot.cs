@@ -23,7 +23,7 @@ namespace WhatsMyBoot
         public ulong ShutdownRootCauseStepDegredationBits { get; set; }
         public ulong ShutdownRootCauseGradualDegredationBits { get; set; }
         public bool ShutdownIsDegredation { get; set; }
-        public ulong ShutdowntimeChange { get; set; }
+        public long ShutdowntimeChange { get; set; }
 
         // constructor
         public _ToShutdownElement(long Level)
