@@ -205,7 +205,7 @@ namespace WhatsMyBoot
 
                             case "BootPrefetchBytes":
                                 {
-                                    element.BootPrefetchBytes = Convert.ToUInt32(n.InnerText);
+                                    element.BootPrefetchBytes = Convert.ToUInt64(n.InnerText);
                                     break;
                                 }
 

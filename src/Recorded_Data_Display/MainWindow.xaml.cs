@@ -265,7 +265,7 @@ namespace WhatsMyBoot
                             textBlockTime10.Text += "Warning";
                             break;
                         case 4:
-                            textBlockTime10.Text += "Unknown";
+                            textBlockTime10.Text += "Information";
                             break;
                         default:
                             textBlockTime10.Text += toBoot.element.Level.ToString();
@@ -485,9 +485,8 @@ namespace WhatsMyBoot
             else
             {
                 unitString = "sec";
-                max_Pf = max_Pf / 1000;
             }
-            textBlockHi.Text = max_Pf.ToString() + unitString;
+            textBlockHi.Text = (bl_b ? max_Pf : max_Pf / 1000.0).ToString() + unitString;
             textBlockLo.Text = "0" + unitString;
             Label_PF_HiVal.Content = textBlockHi;
             Label_PF_LowVal.Content = textBlockLo;
@@ -1631,7 +1630,17 @@ namespace WhatsMyBoot
 
         private void button3_Click(object sender, RoutedEventArgs e)
         {
-            using (StreamWriter sw = new StreamWriter("WhatsMyBootOutput.csv"))
+            StreamWriter sw;
+            try
+            {
+                sw = new StreamWriter("WhatsMyBootOutput.csv");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "CSV Error");
+                return;
+            }
+            using (sw)
             {
                 string sbuild = "Counter, DFragEventTime, BootEventTimeStart, BootEventTimeEnd, OsLoaderUS, MainBootPathUS, PostBootUS, RBEventTime, IoReadBytes, PrefetchBytes, CacheHitBytes \n";
                 sw.Write(sbuild);
@@ -1713,7 +1722,7 @@ namespace WhatsMyBoot
                     }
                     sbuild += "\n";
                     if (elNoComma)
-                        sw.WriteLine(sbuild);
+                        sw.Write(sbuild);
                     else
                         corr++;
                 }

@@ -25,7 +25,7 @@ namespace WhatsMyBoot
 
             try
             {
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev = eventLogReader.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader.ReadEvent())
                 {
                     try
                     {
@@ -79,6 +79,10 @@ namespace WhatsMyBoot
                 c_ErrCount++;
                 c_ErrorDetail += ex.Message + "\n";
             }
+            finally
+            {
+                eventLogReader.Dispose();
+            }
 
         }
 
@@ -92,10 +96,10 @@ namespace WhatsMyBoot
                 System.Diagnostics.Eventing.Reader.EventLogQuery eventsQuery = CreateQuery4EventId("Microsoft-Windows-TaskScheduler/Operational", 200);
                 System.Diagnostics.Eventing.Reader.EventLogQuery eventsQuery2 = CreateQuery4EventId("Microsoft-Windows-TaskScheduler/Operational", 201);
 
-                System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery);
-                System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader2 = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery2);
+                using System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery);
+                using System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader2 = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery2);
 
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev = eventLogReader.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader.ReadEvent())
                 {
                     System.DateTime dt = System.DateTime.Now;
                     DFElement DFe = new DFElement();
@@ -146,7 +150,7 @@ namespace WhatsMyBoot
                     }
                 }
 
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader2.ReadEvent(); ev != null; ev = eventLogReader2.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader2.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader2.ReadEvent())
                 {
                     System.DateTime dt = ev.TimeCreated ?? System.DateTime.Now;
                     DFElement DFe = null;
@@ -193,10 +197,10 @@ namespace WhatsMyBoot
             {
                 System.Diagnostics.Eventing.Reader.EventLogQuery eventsQuery = CreateQuery4EventId("Microsoft-Windows-ReadyBoost/Operational", 1015);
 
-                System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery);
+                using System.Diagnostics.Eventing.Reader.EventLogReader eventLogReader = new System.Diagnostics.Eventing.Reader.EventLogReader(eventsQuery);
            
 
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev = eventLogReader.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader.ReadEvent())
                 {
                     RBElement RBe = new RBElement();
 
@@ -277,7 +281,7 @@ namespace WhatsMyBoot
 
             try
             {
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev = eventLogReader.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader.ReadEvent())
                 {
                     try
                     {
@@ -330,6 +334,10 @@ namespace WhatsMyBoot
                 c_ErrCount++;
                 c_ErrorDetail += ex.Message + "\n";
             }
+            finally
+            {
+                eventLogReader.Dispose();
+            }
 
         }
 
@@ -353,7 +361,7 @@ namespace WhatsMyBoot
 
             try
             {
-                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev = eventLogReader.ReadEvent())
+                for (System.Diagnostics.Eventing.Reader.EventRecord ev = eventLogReader.ReadEvent(); ev != null; ev.Dispose(), ev = eventLogReader.ReadEvent())
                 {
                     try
                     {
@@ -405,6 +413,10 @@ namespace WhatsMyBoot
             {
                 c_ErrCount++;
                 c_ErrorDetail += ex.Message + "\n";
+            }
+            finally
+            {
+                eventLogReader.Dispose();
             }
         }
 

@@ -42,7 +42,7 @@ namespace WhatsMyBoot
 
 
 
-                bool bFinished = false;
+                bool bFinished = (c_list_elRB.Count == 0) && (c_list_elToBoot.Count == 0);
                 int iBoot = 0;
                 int iRB = 0;
 
@@ -237,7 +237,7 @@ namespace WhatsMyBoot
             foreach (CorrelatedEvent CE in CE_List)
             {
                 int res = CompareTimes(cor.start, CE.start, CE.end);
-                if (res < 1)
+                if (res < 0)
                 {
                     CE_List.Insert(ii, cor);
                     return;

@@ -184,7 +184,7 @@ namespace WhatsMyBoot.Tests
         {
             RBElement RBe = new RBElement();
             foreach (XmlNode inode in EventData(
-                "RB_IoReadBytes", "300000000",
+                "RB_IoReadBytes", "5000000000",
                 "RB_CacheHitBytes", "200000000",
                 "RB_PrefetchBytes", "250000000",
                 "RB_IoReadCount", "9000",
@@ -195,7 +195,7 @@ namespace WhatsMyBoot.Tests
                 RBe.AddNode(inode);
             }
 
-            Assert.Equal(300000000UL, RBe.element.RB_IoReadBytes);
+            Assert.Equal(5000000000UL, RBe.element.RB_IoReadBytes);
             Assert.Equal(200000000UL, RBe.element.RB_CacheHitBytes);
             Assert.Equal(250000000UL, RBe.element.RB_PrefetchBytes);
             Assert.Equal(9000UL, RBe.element.RB_IoReadCount);
@@ -221,9 +221,10 @@ namespace WhatsMyBoot.Tests
         public void DefragEndSetsEndTimeForScheduledDefragOnly()
         {
             DFElement DFe = new DFElement();
+            DateTime before = DFe.element.EndTime;
 
             DFe.AddEndNode(EventData("TaskName", @"\Microsoft\Windows\Other\Task")[0], Utc(3, 5, 0));
-            Assert.Equal(DateTime.MinValue, DFe.element.EndTime);
+            Assert.Equal(before, DFe.element.EndTime);
 
             DFe.AddEndNode(EventData("TaskName", ScheduledDefrag)[0], Utc(3, 10, 0));
             Assert.Equal(Utc(3, 10, 0), DFe.element.EndTime);

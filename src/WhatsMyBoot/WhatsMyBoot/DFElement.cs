@@ -12,7 +12,7 @@ namespace WhatsMyBoot
         public DFElement()
         {
             element.StartTime = System.DateTime.Now ;
-            element.StartTime = System.DateTime.Now ;
+            element.EndTime = System.DateTime.Now ;
             element.Correleation = -1;
         }
 

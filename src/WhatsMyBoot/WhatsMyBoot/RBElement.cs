@@ -34,22 +34,22 @@ namespace WhatsMyBoot
 
                     if (sName == "RB_IoReadBytes")
                     {
-                        element.RB_IoReadBytes = Convert.ToUInt32(n.InnerText) ;
+                        element.RB_IoReadBytes = Convert.ToUInt64(n.InnerText) ;
                         return;
                     }
                     if (sName == "RB_CacheHitBytes")
                     {
-                        element.RB_CacheHitBytes = Convert.ToUInt32(n.InnerText);
+                        element.RB_CacheHitBytes = Convert.ToUInt64(n.InnerText);
                         return;
                     }
                     if (sName == "RB_PrefetchBytes")
                     {
-                        element.RB_PrefetchBytes = Convert.ToUInt32(n.InnerText);
+                        element.RB_PrefetchBytes = Convert.ToUInt64(n.InnerText);
                         return;
                     }
                     if (sName == "RB_CacheHitPercentage")
                     {
-                        element.RB_CacheHitPercentage = Convert.ToDouble(n.InnerText);
+                        element.RB_CacheHitPercentage = Convert.ToDouble(n.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         return;
                     }
                     if (sName == "RB_IoReadCount")
