@@ -292,11 +292,4 @@ namespace WhatsMyBoot
             return tb;
         }
     }
-
-    /// <summary>
-    /// Interaction logic for App.xaml
-    /// </summary>
-    public partial class App : Application
-    {
-    }
 }
