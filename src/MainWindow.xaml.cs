@@ -112,7 +112,7 @@ namespace WhatsMyBoot
             }
             try
             {
-                GenerateStandybyStartupTimeGraph(c_CorrCount);
+                GenerateStandbyStartupTimeGraph(c_CorrCount);
             }
             catch (Exception ex)
             {
@@ -227,7 +227,7 @@ namespace WhatsMyBoot
                     sp.Children.Add(textBlockTime3);
                     sp.Children.Add(textBlockTime2);
 
-                    if (toBoot.element.BoodIsDegredation)
+                    if (toBoot.element.BootIsDegredation)
                     {
                         textBlockTime5.Text = "Boot Tagged as Degredation";
                         sp.Children.Add(textBlockTime5);
@@ -963,7 +963,7 @@ namespace WhatsMyBoot
             }
         }
 
-        private void GenerateStandybyStartupTimeGraph(int CorrCount)
+        private void GenerateStandbyStartupTimeGraph(int CorrCount)
         {
 
             ResumeTimeCanvas.Children.Clear();
@@ -1210,11 +1210,11 @@ namespace WhatsMyBoot
                     {
                         {
                             double width = PFTimeCanvas.ActualWidth / c_CorrCount;
-                            int iii = (int)((p.X - PFTimeCanvas.Margin.Left) / width);
+                            int corrNo = (int)((p.X - PFTimeCanvas.Margin.Left) / width);
                             int iVal = 0;
                             foreach (ToBootElement toboot in c_list_elToBoot)
                             {
-                                if (toboot.element.Correleation == iii)
+                                if (toboot.element.Correleation == corrNo)
                                     break;
                                 iVal++;
                             }
@@ -1288,10 +1288,10 @@ namespace WhatsMyBoot
                 {
                     Point p = e.GetPosition(ShutdownTimeCanvas);
                     double width = ShutdownTimeCanvas.ActualWidth / c_CorrCount;
-                    int iii = (int)((p.X - ShutdownTimeCanvas.Margin.Left) / width);
+                    int corrNo = (int)((p.X - ShutdownTimeCanvas.Margin.Left) / width);
                     foreach (ToShutdownElement dr in c_list_elToShutdown)
                     {
-                        if (dr.element.Correleation == iii)
+                        if (dr.element.Correleation == corrNo)
                         {
                             DetailRecordST DRST = new DetailRecordST(dr);
                             DRST.Show();
@@ -1311,10 +1311,10 @@ namespace WhatsMyBoot
                 {
                     Point p = e.GetPosition(ToStHiberTimeCanvas);
                     double width = ToStHiberTimeCanvas.ActualWidth / c_CorrCount;
-                    int iii = (int)((p.X - ToStHiberTimeCanvas.Margin.Left) / width);
+                    int corrNo = (int)((p.X - ToStHiberTimeCanvas.Margin.Left) / width);
                     foreach (ToStandbyResumeElement dr in c_list_elToStandby)
                     {
-                        if (dr.element.CorreleationDown == iii)
+                        if (dr.element.CorreleationDown == corrNo)
                         {
                             DetailRecordSB DRST = new DetailRecordSB(dr);
                             DRST.Show();
@@ -1332,10 +1332,10 @@ namespace WhatsMyBoot
             {
                 Point p = e.GetPosition(ResumeTimeCanvas);
                 double width = ResumeTimeCanvas.ActualWidth / c_CorrCount;
-                int iii = (int)((p.X - ResumeTimeCanvas.Margin.Left) / width);
+                int corrNo = (int)((p.X - ResumeTimeCanvas.Margin.Left) / width);
                 foreach (ToStandbyResumeElement dr in c_list_elToStandby)
                 {
-                    if (dr.element.CorreleationDown == iii)
+                    if (dr.element.CorreleationDown == corrNo)
                     {
                         DetailRecordSB DRST = new DetailRecordSB(dr);
                         DRST.Show();
@@ -1746,32 +1746,32 @@ namespace WhatsMyBoot
             double newGrphWidth = bitWidth - Baseleft - Basebottom - Baseminbottom - 25;
 
 
-            Chese00.Height = newHeight;
-            Chese01.Height = newHeight;
-            Chese02.Height = newHeight;
-            Chese10.Height = newHeight;
-            Chese11.Height = newHeight;
-            Chese12.Height = newHeight;
-            Chese20.Height = newHeight;
-            Chese21.Height = newHeight;
-            Chese22.Height = newHeight;
-            Chese30.Height = newHeight;
-            Chese31.Height = newHeight;
-            Chese32.Height = newHeight;
-            Chese40.Height = newHeight;
-            Chese41.Height = newHeight;
-            Chese42.Height = newHeight;
-            Chese50.Height = newHeight;
-            Chese51.Height = newHeight;
-            Chese52.Height = newHeight;
+            Cell00.Height = newHeight;
+            Cell01.Height = newHeight;
+            Cell02.Height = newHeight;
+            Cell10.Height = newHeight;
+            Cell11.Height = newHeight;
+            Cell12.Height = newHeight;
+            Cell20.Height = newHeight;
+            Cell21.Height = newHeight;
+            Cell22.Height = newHeight;
+            Cell30.Height = newHeight;
+            Cell31.Height = newHeight;
+            Cell32.Height = newHeight;
+            Cell40.Height = newHeight;
+            Cell41.Height = newHeight;
+            Cell42.Height = newHeight;
+            Cell50.Height = newHeight;
+            Cell51.Height = newHeight;
+            Cell52.Height = newHeight;
 
-            Chese01.Width = newCanWidth;
-            Chese11.Width = newCanWidth;
-            Chese21.Width = newCanWidth;
-            Chese31.Width = newCanWidth;
-            Chese41.Width = newCanWidth;
-            Chese51.Width = newCanWidth;
-            Chese61.Width = newCanWidth;
+            Cell01.Width = newCanWidth;
+            Cell11.Width = newCanWidth;
+            Cell21.Width = newCanWidth;
+            Cell31.Width = newCanWidth;
+            Cell41.Width = newCanWidth;
+            Cell51.Width = newCanWidth;
+            Cell61.Width = newCanWidth;
 
             RBTimeCanvas.Height = newGrphHeight;
             PFTimeCanvas.Height = newGrphHeight;

@@ -33,7 +33,7 @@ namespace WhatsMyBoot
         public UInt64 BootRootCauseGradualImprovementBits;
         public UInt64 BootRootCauseStepDegredationBits;
         public UInt64 BootRootCauseGradualDegredationBits;
-        public bool BoodIsDegredation;
+        public bool BootIsDegredation;
         public bool BootIsStepDegredation;
         public bool BootIsGradualDegredation;
         public UInt64 BootImprovementDelta;
@@ -89,7 +89,7 @@ namespace WhatsMyBoot
             element.BootRootCauseGradualImprovementBits = 0;
             element.BootRootCauseStepDegredationBits = 0;
             element.BootRootCauseGradualDegredationBits = 0;
-            element.BoodIsDegredation = false;
+            element.BootIsDegredation = false;
             element.BootIsStepDegredation = false;
             element.BootIsGradualDegredation = false;
             element.BootImprovementDelta = 0;
@@ -285,7 +285,7 @@ namespace WhatsMyBoot
 
                             case "BootIsDegradation":
                                 {
-                                    element.BoodIsDegredation = Convert.ToBoolean(n.InnerText);
+                                    element.BootIsDegredation = Convert.ToBoolean(n.InnerText);
                                     break;
                                 }
 
@@ -455,7 +455,7 @@ namespace WhatsMyBoot
                 lb.Items.Add(TB("RootCauseGradualImprovementBits", element.BootRootCauseGradualImprovementBits.ToString()));
                 lb.Items.Add(TB("RootCauseStepDegredationBits   ", element.BootRootCauseStepDegredationBits.ToString()));
                 lb.Items.Add(TB("RootCauseGradualDegredationBits", element.BootRootCauseGradualDegredationBits.ToString()));
-                lb.Items.Add(TB("IsDegredation                  ", (element.BoodIsDegredation).ToString()));
+                lb.Items.Add(TB("IsDegredation                  ", (element.BootIsDegredation).ToString()));
                 lb.Items.Add(TB("IsStepDegredation              ", (element.BootIsStepDegredation).ToString()));
                 lb.Items.Add(TB("IsGradualDegredation           ", (element.BootIsGradualDegredation).ToString()));
                 lb.Items.Add(TB("ImprovementDelta               ", element.BootImprovementDelta.ToString()));

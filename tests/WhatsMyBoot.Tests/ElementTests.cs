@@ -77,7 +77,7 @@ namespace WhatsMyBoot.Tests
 
             Assert.Equal(4UL, toBoot.element.BootRootCauseStepDegredationBits);
             Assert.Equal(8UL, toBoot.element.BootRootCauseGradualDegredationBits);
-            Assert.True(toBoot.element.BoodIsDegredation);
+            Assert.True(toBoot.element.BootIsDegredation);
             Assert.True(toBoot.element.BootIsStepDegredation);
             Assert.True(toBoot.element.BootIsGradualDegredation);
             Assert.Equal(3100UL, toBoot.element.BootDegredationDelta);
