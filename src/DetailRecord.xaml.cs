@@ -38,9 +38,9 @@ namespace WhatsMyBoot
                 {
                 }
 
-                value_os.Content = (((double)c_de.element.OSLoaderDuration) / 1000.0).ToString() + " sec";
-                value_mb.Content = (((double)c_de.element.MainPathBootTime) / 1000.0).ToString() + " sec";
-                value_pb.Content = (((double)c_de.element.BootPostBootTime) / 1000.0).ToString() + " sec";
+                value_os.Content = (c_de.element.OSLoaderDuration / 1000.0).ToString() + " sec";
+                value_mb.Content = (c_de.element.MainPathBootTime / 1000.0).ToString() + " sec";
+                value_pb.Content = (c_de.element.BootPostBootTime / 1000.0).ToString() + " sec";
 
                 c_de.FormatDetail(listBoxDE);
             }

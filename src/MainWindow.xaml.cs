@@ -40,11 +40,9 @@ namespace WhatsMyBoot
 
         EventLogQuery CreateQuery4EventId(string Log, int EventId)
         {
-            string queryString = " ";
-            queryString = "*[System/EventID=" + EventId.ToString() + "]";
+            string queryString = "*[System/EventID=" + EventId.ToString() + "]";
 
-            EventLogQuery eventsQuery = new EventLogQuery(Log, PathType.LogName, queryString);
-            return eventsQuery;
+            return new EventLogQuery(Log, PathType.LogName, queryString);
         }
 
 
@@ -531,7 +529,7 @@ namespace WhatsMyBoot
                 {
                     if (RBe.element.RB_PrefetchBytes > 0)
                     {
-                        double hpct = (double)(RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes) / (double)RBe.element.RB_PrefetchBytes;
+                        double hpct = (double)(RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes) / RBe.element.RB_PrefetchBytes;
                         if (hpct > RBmax)
                             RBmax = hpct;
                     }
@@ -656,7 +654,7 @@ namespace WhatsMyBoot
                     RBdeltaVal = 0;
                     if (RBe.element.RB_PrefetchBytes != 0)
                     {
-                        RBdeltaVal = ((100.0 * (double)RBe.element.RB_CacheHitBytes) / (double)RBe.element.RB_PrefetchBytes);
+                        RBdeltaVal = (100.0 * RBe.element.RB_CacheHitBytes / RBe.element.RB_PrefetchBytes);
                     }
                     if (RBdeltaVal > 100.0)
                         RBdeltaVal = 100.0;;
@@ -667,7 +665,7 @@ namespace WhatsMyBoot
                     RBdeltaVal = 0;
                     if (RBe.element.RB_PrefetchBytes != 0)
                     {
-                        RBdeltaVal = ((double)(RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes)) / (double)RBe.element.RB_PrefetchBytes;
+                        RBdeltaVal = (double)(RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes) / RBe.element.RB_PrefetchBytes;
                     }
                     height1 = RBheight * RBdeltaVal / RBmax;
                 }
@@ -748,9 +746,9 @@ namespace WhatsMyBoot
                         TextBlock textblockRBCp = new TextBlock();
                         TextBlock textblockRBCh = new TextBlock();
 
-                        textblockRBCa.Text = "Cache Miss=" + (((double)(RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes))/(double)1048576.0).ToString() + "MB";
-                        textblockRBCp.Text = "Waisted PF=" + (((double)(RBe.element.RB_PrefetchBytes - RBe.element.RB_CacheHitBytes)) / (double)1048576.0).ToString() + "MB";
-                        textblockRBCh.Text = "Cache Hits=" + (((double)RBe.element.RB_CacheHitBytes) / (double)1048576.0).ToString() + "MB";
+                        textblockRBCa.Text = "Cache Miss=" + ((RBe.element.RB_IoReadBytes - RBe.element.RB_CacheHitBytes) / 1048576.0).ToString() + "MB";
+                        textblockRBCp.Text = "Waisted PF=" + ((RBe.element.RB_PrefetchBytes - RBe.element.RB_CacheHitBytes) / 1048576.0).ToString() + "MB";
+                        textblockRBCh.Text = "Cache Hits=" + (RBe.element.RB_CacheHitBytes / 1048576.0).ToString() + "MB";
 
 
                         textblockRBCa.Foreground = (FindResource("r_GraphRB_FG3f") as SolidColorBrush);
@@ -835,9 +833,8 @@ namespace WhatsMyBoot
                 pointA.Y = DFtop;
 
                 double width = 0.8 * DFelement_width;
-                double height = DFheight;
 
-                rectDF.Height = height;
+                rectDF.Height = DFheight;
 
                 rectDF.Width = width;
 

@@ -46,17 +46,6 @@ namespace WhatsMyBoot
                 int iBoot = 0;
                 int iRB = 0;
 
-                string temps;
-                try
-                {
-                    temps = "elrb=" + c_list_elRB.Count.ToString() + " elToBoot=" + c_list_elToBoot.Count.ToString();
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(ex.Message, "Correlation Part 0 Error");
-
-                }
-              
                 try
                 {
                     while (!bFinished)

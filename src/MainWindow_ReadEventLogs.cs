@@ -233,8 +233,7 @@ namespace WhatsMyBoot
                                                 {
                                                     try
                                                     {
-                                                        System.DateTime dt = Convert.ToDateTime(attr.Value);
-                                                        RBe.element.EventTime = dt;
+                                                        RBe.element.EventTime = Convert.ToDateTime(attr.Value);
                                                     }
                                                     catch (Exception ex)
                                                     {

@@ -88,12 +88,12 @@ namespace WhatsMyBoot
 
             double dPct = 0;
             if (element.RB_PrefetchBytes > 0)
-                dPct = ((double)element.RB_CacheHitBytes * 100.0) / ((double)(element.RB_PrefetchBytes));
+                dPct = element.RB_CacheHitBytes * 100.0 / element.RB_PrefetchBytes;
             lb.Items.Add(TB("CachePctUsed       ", dPct.ToString() + "%"));
 
             dPct = 0;
             if (element.RB_PrefetchBytes > 0)
-                dPct = ((double)(element.RB_IoReadBytes - element.RB_CacheHitBytes)) / ((double)(element.RB_PrefetchBytes));
+                dPct = (double)(element.RB_IoReadBytes - element.RB_CacheHitBytes) / element.RB_PrefetchBytes;
             lb.Items.Add(TB("MissToPrefetchRatio", dPct.ToString() + " to 1"));
 
             lb.Items.Add(TB("", ""));
@@ -123,7 +123,7 @@ namespace WhatsMyBoot
             string sz;
             if (value > 1024)
             {
-                double d = (double)value / 1024.0;
+                double d = value / 1024.0;
                 if (d > 1024)
                 {
                     d = d / 1024.0;
@@ -144,7 +144,7 @@ namespace WhatsMyBoot
 
         string USEC(ulong value)
         {
-            return ((double)value / 1000000.0).ToString() + " sec";
+            return (value / 1000000.0).ToString() + " sec";
         }
 
     }

@@ -64,8 +64,8 @@ namespace WhatsMyBoot
         public ToBootElement()
         {
             element.BootTsVersion = 0;
-            element.BootStartTime = new DateTime((System.Int64)0);
-            element.BootEndTime = new DateTime((System.Int64)0);
+            element.BootStartTime = new DateTime(0);
+            element.BootEndTime = new DateTime(0);
             element.SystemBootInstance = 0;
             element.UserBootInstance = 0;
 
@@ -407,28 +407,19 @@ namespace WhatsMyBoot
 
         public string FormatHeaderAll()
         {
-            string str;
-
-            str = "Boot Time  " +
+            return "Boot Time  " +
                   "PF Time    " +
                   "PF Bytes    " +
                   "Date and Time";
-
-            return str;
         }
 
         public string FormatAll()
         {
-            string str;
-
-            str = element.BootTime.ToString("D10") + " " +
+            return element.BootTime.ToString("D10") + " " +
                        element.BootPrefetchInitTime.ToString("D10") + " " +
                        element.BootPrefetchBytes.ToString("D10") + "  " +
                        element.BootStartTime.ToShortDateString() + " " +
                        element.BootStartTime.ToShortTimeString();
-                       
-
-            return str;
         }
 
         public void FormatDetail(ListBox lb)
