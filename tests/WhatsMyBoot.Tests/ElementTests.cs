@@ -6,7 +6,7 @@ using Xunit;
 namespace WhatsMyBoot.Tests
 {
     // Each test feeds the Data nodes of an event's EventData, shaped as EventRecord.ToXml() gives them,
-    // to the element's own method the way MainWindow_CorrWindow.cs does.
+    // to the element's own method the way MainWindow_ReadEventLogs.cs does.
     public class ElementTests
     {
         const string ScheduledDefrag = @"\Microsoft\Windows\Defrag\ScheduledDefrag";
