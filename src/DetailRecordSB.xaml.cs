@@ -27,7 +27,7 @@ namespace WhatsMyBoot
             catch { }
             try
             {
-                this.value_r1.Content = c_de.element.ResumeStartTime.ToShortDateString() + " " + c_de.element.ResumeStartTime.ToShortTimeString();
+                this.value_r1.Content = c_de.element.StandbyEndTime.ToShortDateString() + " " + c_de.element.StandbyEndTime.ToShortTimeString();
             }
             catch { }
             try
